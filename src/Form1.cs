@@ -54,7 +54,7 @@ namespace FrmCfg
 			// Form1
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.ClientSize = new System.Drawing.Size(292, 0);
+			this.ClientSize = new System.Drawing.Size(292, 273);
 			this.Name = "Form1";
 			this.Text = "Form1";
 		}
