@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.IO;
 using System.Security;
 using System.Security.Policy;
 using System.Security.Permissions;
@@ -12,8 +13,8 @@ using System.Configuration.Install;
 namespace FrmCfg
 {
 	/// <summary>
-	/// RunInstaller(true) lets installer tools find and run this class. All its work is in the
-	/// constructor, so it happens whenever the class is created, not only during Install.
+	/// RunInstaller(true) lets installer tools find and run this class. Its work is in Install,
+	/// so it happens only when the tool installs, not whenever the class is created.
 	/// </summary>
 	[RunInstallerAttribute(true)]
 	public class InstallerFrm : System.Configuration.Install.Installer
@@ -23,12 +24,26 @@ namespace FrmCfg
 		public InstallerFrm()
 		{
             InitializeComponent();
+        }
+
+        public override void Install(IDictionary stateSaver)
+        {
+            base.Install(stateSaver);
             //------------------------------------------------------
             // Create a PublicKeyBlob that implements the full 
             // signature for the shared code.
             //------------------------------------------------------
             Byte[] key = {
-              0 // PUBLIC_KEY_BLOB_PLACEHOLDER
+              0, 36, 0, 0, 4, 128, 0, 0, 148, 0, 0, 0, 6, 2, 0, 0,
+              0, 36, 0, 0, 82, 83, 65, 49, 0, 4, 0, 0, 1, 0, 1, 0,
+              129, 249, 35, 59, 33, 213, 82, 101, 252, 178, 196, 155, 170, 203, 216, 29,
+              4, 8, 137, 93, 93, 109, 132, 33, 105, 100, 108, 174, 224, 198, 113, 16,
+              59, 103, 31, 224, 172, 148, 200, 137, 232, 219, 124, 121, 30, 56, 122, 139,
+              39, 221, 127, 223, 44, 24, 72, 192, 192, 20, 41, 164, 95, 42, 95, 58,
+              199, 251, 61, 84, 122, 99, 91, 119, 215, 61, 27, 76, 73, 46, 51, 57,
+              153, 68, 120, 100, 163, 143, 2, 84, 211, 235, 214, 241, 159, 69, 148, 37,
+              55, 98, 11, 224, 111, 49, 99, 142, 30, 154, 240, 128, 22, 62, 52, 162,
+              24, 204, 89, 171, 143, 186, 69, 191, 118, 142, 196, 218, 212, 230, 180, 149
             };
             StrongNamePublicKeyBlob blob = new StrongNamePublicKeyBlob(key);
             //---------------------------------------------------------------
@@ -69,7 +84,7 @@ namespace FrmCfg
             // Read and write access covers only this folder and what lies under it.
             IPermission filePermission =
                new FileIOPermission(FileIOPermissionAccess.Read | FileIOPermissionAccess.Write,
-                "c:\\temp");
+                Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "temp"));
             permissionSet.AddPermission(filePermission);
 
             PolicyStatement permissionSetPolicy = new PolicyStatement(permissionSet);
