@@ -13,8 +13,8 @@ using System.Configuration.Install;
 namespace FrmCfg
 {
 	/// <summary>
-	/// RunInstaller(true) lets installer tools find and run this class. Its work is in Install,
-	/// so it happens only when the tool installs, not whenever the class is created.
+	/// RunInstaller(true) lets installer tools find and run this class. Install adds the code group
+	/// and Uninstall removes it, so nothing happens when the class is only created.
 	/// </summary>
 	[RunInstallerAttribute(true)]
 	public class InstallerFrm : System.Configuration.Install.Installer
@@ -97,11 +97,33 @@ namespace FrmCfg
             myCodeGroup.Description = "Permissions for WinForm Programmatic";
             myCodeGroup.Name = "Code Group for WinForm Programmatic";
             //------------------------------
-            // Update the machine policy.
+            // Update the machine policy, replacing the group of an earlier install.
             //-------------------------------
+            RemoveCodeGroup(machinePolicyLevel.RootCodeGroup);
             machinePolicyLevel.RootCodeGroup.AddChild(myCodeGroup);
             // The change stays in memory until SavePolicy writes the policy levels out.
             SecurityManager.SavePolicy();
+        }
+
+        public override void Uninstall(IDictionary savedState)
+        {
+            base.Uninstall(savedState);
+            IEnumerator enumerator = SecurityManager.PolicyHierarchy();
+            while (enumerator.MoveNext())
+            {
+                PolicyLevel policy = (PolicyLevel)enumerator.Current;
+                if (policy.Label == "Machine")
+                    RemoveCodeGroup(policy.RootCodeGroup);
+            }
+            SecurityManager.SavePolicy();
+        }
+
+        // Removes the code group that Install adds.
+        private static void RemoveCodeGroup(CodeGroup root)
+        {
+            foreach (CodeGroup child in new ArrayList(root.Children))
+                if (child.Name == "Code Group for WinForm Programmatic")
+                    root.RemoveChild(child);
         }
 
 		#region Component Designer generated code

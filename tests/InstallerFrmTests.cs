@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
 
@@ -17,13 +18,18 @@ namespace FrmCfg.Tests
 			Directory.CreateDirectory(Path.Combine(home, ".config", "mono"));
 			Run("cp", "-r /etc/mono " + cfg, cfg, cfg, home);
 			string machinePolicy = Path.Combine(cfg, "mono", "4.5", "security.config");
-			string standIn = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "security.config");
-			File.Copy(standIn, Path.Combine(cfg, "mono", "4.5", "enterprisesec.config"), true);
-			File.Copy(standIn, machinePolicy, true);
-			File.Copy(standIn, Path.Combine(home, ".config", "mono", "security.config"), true);
+			string[] levels = { Path.Combine(cfg, "mono", "4.5", "enterprisesec.config"), machinePolicy, Path.Combine(home, ".config", "mono", "security.config") };
+			foreach (string level in levels)
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "security.config"), level, true);
 			string exe = typeof(Form1).Assembly.Location;
+			string install = "/usr/lib/mono/4.5/installutil.exe " + Path.GetFileName(exe);
+			string shell = "-r:FrmCfg.exe -r:System.Configuration.Install -e ";
+			string standIn = File.ReadAllText(machinePolicy);
 
-			Run("mono", "/usr/lib/mono/4.5/installutil.exe " + Path.GetFileName(exe), Path.GetDirectoryName(exe), cfg, home);
+			// Creating the installer alone changes no policy.
+			Run("csharp", shell + "\"new FrmCfg.InstallerFrm();\"", Path.GetDirectoryName(exe), cfg, home);
+			Assert.Equal(standIn, File.ReadAllText(machinePolicy));
+			Run("mono", install, Path.GetDirectoryName(exe), cfg, home);
 
 			XmlDocument saved = new XmlDocument();
 			saved.Load(machinePolicy);
@@ -34,7 +40,22 @@ namespace FrmCfg.Tests
 			XmlNodeList permissions = group.SelectNodes("PermissionSet[@Name='WinForm Permission Set']/IPermission");
 			Assert.Equal(new[] { "SecurityPermission", "UIPermission", "FileDialogPermission", "FileIOPermission" },
 				permissions.Cast<XmlElement>().Select(p => p.GetAttribute("class").Split(',')[0].Split('.').Last()));
+
+			// Mono saves each level without the wrapper that it reads, so put it back before the next run.
+			Rewrap(levels);
+			Run("mono", install, Path.GetDirectoryName(exe), cfg, home);
+			Assert.Single(Regex.Matches(File.ReadAllText(machinePolicy), "Code Group for WinForm Programmatic").Cast<Match>());
+			// Mono's InstallUtil installs for /u too, so Uninstall is called from the C# shell.
+			Rewrap(levels);
+			Run("csharp", shell + "\"new FrmCfg.InstallerFrm().Uninstall(new System.Collections.Hashtable());\"", Path.GetDirectoryName(exe), cfg, home);
+			Assert.DoesNotContain("Code Group for WinForm Programmatic", File.ReadAllText(machinePolicy));
 			Directory.Delete(cfg, true);
+		}
+
+		static void Rewrap(string[] levels)
+		{
+			foreach (string level in levels)
+				File.WriteAllText(level, "<configuration><mscorlib><security><policy>" + File.ReadAllText(level) + "</policy></security></mscorlib></configuration>");
 		}
 
 		static void Run(string file, string arguments, string directory, string cfg, string home)
