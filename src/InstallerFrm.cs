@@ -20,6 +20,8 @@ namespace FrmCfg
 	public class InstallerFrm : System.Configuration.Install.Installer
 	{
 		private System.ComponentModel.Container components = null;
+		// Install adds the group under this name, and finds it by this name to replace or remove it.
+		private const string CodeGroupName = "Code Group for WinForm Programmatic";
         
 		public InstallerFrm()
 		{
@@ -95,7 +97,7 @@ namespace FrmCfg
             CodeGroup myCodeGroup =
                new UnionCodeGroup(membershipCondition, permissionSetPolicy);
             myCodeGroup.Description = "Permissions for WinForm Programmatic";
-            myCodeGroup.Name = "Code Group for WinForm Programmatic";
+            myCodeGroup.Name = CodeGroupName;
             //------------------------------
             // Update the machine policy, replacing the group of an earlier install.
             //-------------------------------
@@ -122,7 +124,7 @@ namespace FrmCfg
         private static void RemoveCodeGroup(CodeGroup root)
         {
             foreach (CodeGroup child in new ArrayList(root.Children))
-                if (child.Name == "Code Group for WinForm Programmatic")
+                if (child.Name == CodeGroupName)
                     root.RemoveChild(child);
         }
 
