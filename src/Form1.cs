@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Security;
 using System.Security.Policy;
 using System.Security.Permissions;
-using System.Runtime.ConstrainedExecution;
 
 namespace FrmCfg
 {
