@@ -22,14 +22,15 @@ namespace FrmCfg.Tests
 			foreach (string level in levels)
 				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "security.config"), level, true);
 			string exe = typeof(Form1).Assembly.Location;
+			string bin = Path.GetDirectoryName(exe);
 			string install = "/usr/lib/mono/4.5/installutil.exe " + Path.GetFileName(exe);
 			string shell = "-r:FrmCfg.exe -r:System.Configuration.Install -e ";
 			string standIn = File.ReadAllText(machinePolicy);
 
 			// Creating the installer alone changes no policy.
-			Run("csharp", shell + "\"new FrmCfg.InstallerFrm();\"", Path.GetDirectoryName(exe), cfg, home);
+			Run("csharp", shell + "\"new FrmCfg.InstallerFrm();\"", bin, cfg, home);
 			Assert.Equal(standIn, File.ReadAllText(machinePolicy));
-			Run("mono", install, Path.GetDirectoryName(exe), cfg, home);
+			Run("mono", install, bin, cfg, home);
 
 			XmlDocument saved = new XmlDocument();
 			saved.Load(machinePolicy);
@@ -43,11 +44,11 @@ namespace FrmCfg.Tests
 
 			// Mono saves each level without the wrapper that it reads, so put it back before the next run.
 			Rewrap(levels);
-			Run("mono", install, Path.GetDirectoryName(exe), cfg, home);
+			Run("mono", install, bin, cfg, home);
 			Assert.Single(Regex.Matches(File.ReadAllText(machinePolicy), "Code Group for WinForm Programmatic").Cast<Match>());
 			// Mono's InstallUtil installs for /u too, so Uninstall is called from the C# shell.
 			Rewrap(levels);
-			Run("csharp", shell + "\"new FrmCfg.InstallerFrm().Uninstall(new System.Collections.Hashtable());\"", Path.GetDirectoryName(exe), cfg, home);
+			Run("csharp", shell + "\"new FrmCfg.InstallerFrm().Uninstall(new System.Collections.Hashtable());\"", bin, cfg, home);
 			Assert.DoesNotContain("Code Group for WinForm Programmatic", File.ReadAllText(machinePolicy));
 			Directory.Delete(cfg, true);
 		}
